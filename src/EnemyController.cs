@@ -15,7 +15,7 @@ public class EnemyController : MonoBehaviour {
 			Debug.LogError("Enemy can't find a player!", gameObject);
 		}
 		HitCountdown = 0;
-		Rigidbody.velocity = transform.right * MoveSpeed;
+		rigidbody.velocity = transform.right * MoveSpeed;
 	}
 	
 	void Update () {
@@ -41,13 +41,14 @@ public class EnemyController : MonoBehaviour {
 		transform.right = Player.transform.position - transform.position;
 	}
 	
-	public void TakeDamage() {
-		Health -= 1;
+	public void TakeDamage(int Damage) {
+		Health -= Damage;
 		if(Health <= 0 ){
 			if(!Player.HasHomingMissiles && Random.Range(0,11) < 1 && Player.TakeDamageCountdown <= 0){
 				GameObject GO = Instantiate(TokenPrefab, Player.transform.position, Quaternion.identity) as GameObject;
 			}
 			WaveManager.KillEnemy();
+			ScoreManager.AddToScore(10);
 			Destroy(gameObject);;
 		}
 	

@@ -41,7 +41,7 @@ public class HealthGui : MonoBehaviour {
 							Timer = 0;
 							HandleTimer = HandleTimer == 0 ? 1f : 0f;
 						}
-						(HandleTimer == 0 ? HalfHeart: CompleteHeart).OnGUI(new Rect(50 + Width * (PlayerController.Health / PerHeart), 0, Width, 50));
+						GUI.Label(new Rect(50 + Width * (PlayerController.Health / PerHeart), 0, Width, 50), (HandleTimer == 0 ? HalfHeart: CompleteHeart).texture);
 					}else{
 						GUI.Label(new Rect(50 + Width * (PlayerController.Health / PerHeart), 0, Width, 50), HalfHeart.texture);
 					}
@@ -50,7 +50,7 @@ public class HealthGui : MonoBehaviour {
 						Timer = 0;
 						HandleTimer = HandleTimer == 0 ? 1f : 0f;
 					}
-					(HandleTimer == 0 ? HalfHeart: CompleteHeart).OnGUI(new Rect(50 + Width, 0, Width, 50));
+					GUI.Label(new Rect(50 + Width, 0, Width, 50), (HandleTimer == 0 ? HalfHeart: CompleteHeart).texture);
 				}
 			}
 			
@@ -65,7 +65,7 @@ public class HealthGui : MonoBehaviour {
 				Timer = 0;
 				HandleTimer = HandleTimer == 0 ? 1f : 0f;
 			}
-			(HandleTimer == 0 ? HalfHeart: CompleteHeart).OnGUI(new Rect(50, 0, Width, 50));
+			GUI.Label(new Rect(50, 0, Width, 50), (HandleTimer == 0 ? HalfHeart: CompleteHeart).texture);
 			
 			for(int i = 0; i < PerHeart * PlayerController.MaxHealth / PerHeart; i++){
 				GUI.Label(new Rect(50 + Width * (i + 1), 0, Width, 50), NoHeart.texture);

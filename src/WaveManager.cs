@@ -29,7 +29,7 @@ public class WaveManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(CurrentWaveIndex < Waves.Length && EnemiesKilled >= ActiveWave().TotalEnemies){
+		if(CurrentWaveIndex < Waves.Length - 1 && EnemiesKilled >= ActiveWave().TotalEnemies){
 			NewWaveGUITimer += Time.deltaTime;
 			if(NeedToPlayNewWaveSound){
 				NeedToPlayNewWaveSound = false;

@@ -18,6 +18,11 @@ public class PlayerController : MonoBehaviour {
 	public Texture HeartTex;
 	public float RotationAmount = 0.05f;
 	public float Lives = 3;
+	public static int MaxHealth = 3;
+	public static int Health;
+	public float HitCooldown = 1f;
+	public float TakeDamageCountdown;
+	public bool HasHomingMissiles;
 	private float RespawnTimer = 0f;
 	public float TimeBeforeRespawn = 200f;
 	private float ShotTimer;
@@ -35,6 +40,7 @@ public class PlayerController : MonoBehaviour {
 	void Start () {
 		CurrentState = State.Alive;
 		RespawnTimer = 0;
+		Health = (int)Lives * 4;
 		CurrentShipType = ShipType.One;
 
 		PowerupTimer = 0;
@@ -55,6 +61,8 @@ public class PlayerController : MonoBehaviour {
 		RotateShip ();
 
 		DoGameOver ();
+
+		TakeDamageCountdown -= Time.deltaTime;
 
 		if (Input.GetMouseButtonDown (1)) {
 			SwapShipTypeSwap ();
@@ -107,6 +115,7 @@ public class PlayerController : MonoBehaviour {
 				GameObject bulletGO = Instantiate (bulletPrefab, BulletPos, Quaternion.identity) as GameObject;
 				BulletController bullet = (bulletGO.GetComponent ("BulletController")) as BulletController;
 				bullet.Velocity = new Vector3 (0f, BulletController.Speed, 0f);
+				if (CurrentShipType == ShipType.Two) bullet.SetPhaseType (BulletController.BulletType.Phase);
 				break;
 				
 			case PowerupSpawner.PowerUpType.Scattershot:
@@ -119,6 +128,7 @@ public class PlayerController : MonoBehaviour {
 					GameObject BulletGO = Instantiate (bulletPrefab, BulletPos, Quaternion.identity) as GameObject;
 					BulletController scatterBullet = (BulletGO.GetComponent ("BulletController")) as BulletController;
 					scatterBullet.Velocity = RotatedBulletDirection * BulletController.Speed;
+					if (CurrentShipType == ShipType.Two) scatterBullet.SetPhaseType (BulletController.BulletType.Phase);
 				}
 				SuperHackTimer+=Time.deltaTime;
 				if(SuperHackTimer>=5.5f)
@@ -169,6 +179,7 @@ public class PlayerController : MonoBehaviour {
 	void Kill()
 	{
 		Lives--;
+		Health = (int)Lives * 4;
 		ScoreManager.ResetScoreMultiplier ();
 		SetState (State.Alive);
 		PowerUpSpawner.ActivatePowerup(PowerupSpawner.PowerUpType.None);
@@ -180,6 +191,14 @@ public class PlayerController : MonoBehaviour {
 		//Hide the ship
 			transform.localScale = new Vector3 (0f, 0f, 0f);
 			GameObject explosion = Instantiate(ExplosionPrefab,Camera.mainCamera.transform.position+new Vector3(0,0,5), Quaternion.identity) as GameObject;
+		}
+	}
+	
+	public void GetHit()
+	{
+		if (CurrentState == State.Alive) {
+			Kill ();
+			TakeDamageCountdown = HitCooldown;
 		}
 	}
 	

@@ -63,6 +63,7 @@ public class ScoreManager : MonoBehaviour {
 			GUI.Label (new Rect (Screen.width / 2 - ScoreUIWidth / 4, Screen.height / 2, ScoreUIWidth, 50), "Score: " + Score, guiSkin);
 		}
 
+		GUI.color = MultiplerGuiColor;
 		GUI.Label (new Rect (MultiplierPos.x, MultiplierPos.y, ScoreUIWidth * MultiplierGuiScale, 50 * MultiplierGuiScale), "x " + ScoreMultiplier, guiSkin);
 	}
 	
