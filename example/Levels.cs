@@ -107,17 +107,21 @@ public static class Levels {
 		string[] words = command.Trim().Split(' ', 2);
 		string rest = words.Length > 1 ? words[1] : "";
 		int frames = 1;
-		switch (words[0]) {
-		case "click": GUI.clicked = rest; break;
-		case "type": GUI.typed = rest; break;
-		case "mouse":
-			float[] xy = rest.Split(' ').Select(float.Parse).ToArray();
-			Input.mousePosition = new Vector3(xy[0], xy[1], 0);
-			break;
-		case "press": Input.down.Add(int.Parse(rest)); break;
-		case "key": Input.down.Add(Enum.Parse<KeyCode>(rest)); break;
-		case "wait": frames = Math.Max(1, (int)Math.Round(float.Parse(rest) * 60)); break;
-		default: return "unknown command: " + command;
+		try {
+			switch (words[0]) {
+			case "click": GUI.clicked = rest; break;
+			case "type": GUI.typed = rest; break;
+			case "mouse":
+				float[] xy = rest.Split(' ').Select(float.Parse).ToArray();
+				Input.mousePosition = new Vector3(xy[0], xy[1], 0);
+				break;
+			case "press": Input.down.Add(int.Parse(rest)); break;
+			case "key": Input.down.Add(Enum.Parse<KeyCode>(rest)); break;
+			case "wait": frames = Math.Max(1, (int)Math.Round(float.Parse(rest) * 60)); break;
+			default: return "unknown command: " + command;
+			}
+		} catch (Exception e) when (e is FormatException or IndexOutOfRangeException or ArgumentException or OverflowException) {
+			return "bad command: " + command;
 		}
 		for (int i = 0; i < frames && !Application.quit; i++) Application.Frame();
 		return "level: " + Application.loadedLevelName + "\n" + string.Join("\n", GUI.screen.Select(line => "  " + line))

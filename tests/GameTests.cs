@@ -88,6 +88,7 @@ public class GameTests {
 		Assert.Contains("label \"Just Like Real Life\"", menu);
 		Assert.Equal(0, ScoreManager.GetScore());
 		Assert.Contains("label \"\" bg2", menu);
+		foreach (string bad in new[] { "wait", "mouse 5", "key Foo" }) Assert.Equal("bad command: " + bad, Levels.Run(bad));
 		Assert.Contains("label \"\" bg1", Levels.Run("wait 1.1"));
 		string shown = "";
 		foreach ((string button, string level) in new[] { ("How To Play", "InstructionMenu"), ("Credits", "Credits"), ("High Scores", "HighScore"), ("Start", "Main") }) {
