@@ -35,7 +35,7 @@ public class PlayerController : MonoBehaviour {
 	private float PowerupTimer=0f;
 	private float FlashTimer =0f;
 	private float FlashDelay=0.5f;
-	private float SuperHackTimer=0f;
+	private float ScattershotTimer=0f;
 	// Use this for initialization
 	void Start () {
 		CurrentState = State.Alive;
@@ -65,7 +65,7 @@ public class PlayerController : MonoBehaviour {
 		TakeDamageCountdown -= Time.deltaTime;
 
 		if (Input.GetMouseButtonDown (1)) {
-			SwapShipTypeSwap ();
+			SwapShipType ();
 				}
 
 		switch (CurrentState) {
@@ -130,10 +130,10 @@ public class PlayerController : MonoBehaviour {
 					scatterBullet.Velocity = RotatedBulletDirection * BulletController.Speed;
 					if (CurrentShipType == ShipType.Two) scatterBullet.SetPhaseType (BulletController.BulletType.Phase);
 				}
-				SuperHackTimer+=Time.deltaTime;
-				if(SuperHackTimer>=5.5f)
+				ScattershotTimer+=Time.deltaTime;
+				if(ScattershotTimer>=5.5f)
 				{SetState (State.Alive);
-				SuperHackTimer=0;
+				ScattershotTimer=0;
 				}
 				break;
 				
@@ -224,7 +224,7 @@ public class PlayerController : MonoBehaviour {
 		CurrentState = newState;
 	}
 	
-	void SwapShipTypeSwap()
+	void SwapShipType()
 	{
 		if (CurrentShipType == ShipType.One) {
 			CurrentShipType = ShipType.Two;
