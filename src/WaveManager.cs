@@ -59,11 +59,11 @@ public class WaveManager : MonoBehaviour {
 			Debug.Log("GUI Skin object missing!");
 		}
 		if(NewWaveGUITimer > 0f){
-			float _Width = 500;
+			float Width = 500;
 			if(FirstWave){
-				GUI.Label(new Rect(Screen.width/2 -  _Width / 2f, Screen.height/2, 500, 100), "Wave " + (CurrentWaveIndex+1), "label");		
+				GUI.Label(new Rect(Screen.width/2 -  Width / 2f, Screen.height/2, Width, 100), "Wave " + (CurrentWaveIndex+1), "label");		
 			}else{
-				GUI.Label(new Rect(Screen.width/2 -  _Width / 2f, Screen.height/2, 500, 100), "Wave " + (CurrentWaveIndex+2), "label");		
+				GUI.Label(new Rect(Screen.width/2 -  Width / 2f, Screen.height/2, Width, 100), "Wave " + (CurrentWaveIndex+2), "label");		
 			}
 		}
 	}
@@ -76,9 +76,9 @@ public class WaveManager : MonoBehaviour {
 		for (int i = 0; i < ActiveWave().NumWalls; i++) {
 			float PosX;
 			float PosY;
-			float Return;
+			float Rotation;
 			
-			Vector3 Vec;
+			Vector3 ScreenPos;
 			Vector3 Pos;
 			
 			do{
@@ -86,14 +86,14 @@ public class WaveManager : MonoBehaviour {
 			PosX = Random.Range(0.1f, 0.9f) * Screen.width;
 			PosY = Random.Range(0.1f, 0.9f) * Screen.height;
 			
-			Vec = new Vector3(PosX, PosY, 50);
-			Pos = Camera.mainCamera.ScreenToWorldPoint(Vec);
+			ScreenPos = new Vector3(PosX, PosY, 50);
+			Pos = Camera.mainCamera.ScreenToWorldPoint(ScreenPos);
 			
 			}while(IsNearPlayer(Pos));
 			
-			Return = Random.Range(0, 360);
+			Rotation = Random.Range(0, 360);
 			
-			GameObject Wall = Instantiate(WallPrefab, Pos, Quaternion.AngleAxis(Return, Vector3.forward)) as GameObject;
+			GameObject Wall = Instantiate(WallPrefab, Pos, Quaternion.AngleAxis(Rotation, Vector3.forward)) as GameObject;
 			Walls.Add(Wall);
 		}
 	}
