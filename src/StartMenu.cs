@@ -31,10 +31,10 @@ public class StartMenu : MonoBehaviour {
 			Debug.Log("StartMenuGUI: GUI Skin object missing!");
 		}
 		
-		GUIStyle Sa = new GUIStyle();
-		Sa.normal.background = DoSwitch ? bg1 : bg2;
+		GUIStyle BackgroundStyle = new GUIStyle();
+		BackgroundStyle.normal.background = DoSwitch ? bg1 : bg2;
 		
-		GUI.Label(new Rect((Screen.width-Screen.height*2) * 0.75f, 0, Screen.height*2, Screen.height), string.Empty, Sa);
+		GUI.Label(new Rect((Screen.width-Screen.height*2) * 0.75f, 0, Screen.height*2, Screen.height), string.Empty, BackgroundStyle);
 		
 		GUI.Label(new Rect(Screen.width/2 - 197, 50, 500, 100), "Just Like Real Life", "label");		
 
