@@ -9,9 +9,9 @@ public class HealthGui : MonoBehaviour {
 	
 	float Timer;
 	
-	private float HandleTimer;
+	private float Blink;
 	void Start () {
-		HandleTimer = 0f;
+		Blink = 0f;
 		Difference = PlayerController.MaxHealth - 1;
 	}
 	
@@ -39,18 +39,18 @@ public class HealthGui : MonoBehaviour {
 					if(PlayerController.Health % (PerHeart * 2) == PerHeart){
 						if(Timer >= 0.2f){
 							Timer = 0;
-							HandleTimer = HandleTimer == 0 ? 1f : 0f;
+							Blink = Blink == 0 ? 1f : 0f;
 						}
-						GUI.Label(new Rect(50 + Width * (PlayerController.Health / PerHeart), 0, Width, 50), (HandleTimer == 0 ? HalfHeart: CompleteHeart).texture);
+						GUI.Label(new Rect(50 + Width * (PlayerController.Health / PerHeart), 0, Width, 50), (Blink == 0 ? HalfHeart: CompleteHeart).texture);
 					}else{
 						GUI.Label(new Rect(50 + Width * (PlayerController.Health / PerHeart), 0, Width, 50), HalfHeart.texture);
 					}
 				}else{
 					if(Timer >= 0.2f){
 						Timer = 0;
-						HandleTimer = HandleTimer == 0 ? 1f : 0f;
+						Blink = Blink == 0 ? 1f : 0f;
 					}
-					GUI.Label(new Rect(50 + Width, 0, Width, 50), (HandleTimer == 0 ? HalfHeart: CompleteHeart).texture);
+					GUI.Label(new Rect(50 + Width, 0, Width, 50), (Blink == 0 ? HalfHeart: CompleteHeart).texture);
 				}
 			}
 			
@@ -63,9 +63,9 @@ public class HealthGui : MonoBehaviour {
 		#endregion
 			if(Timer >= 0.2f){
 				Timer = 0;
-				HandleTimer = HandleTimer == 0 ? 1f : 0f;
+				Blink = Blink == 0 ? 1f : 0f;
 			}
-			GUI.Label(new Rect(50, 0, Width, 50), (HandleTimer == 0 ? HalfHeart: CompleteHeart).texture);
+			GUI.Label(new Rect(50, 0, Width, 50), (Blink == 0 ? HalfHeart: CompleteHeart).texture);
 			
 			for(int i = 0; i < PerHeart * PlayerController.MaxHealth / PerHeart; i++){
 				GUI.Label(new Rect(50 + Width * (i + 1), 0, Width, 50), NoHeart.texture);
@@ -73,13 +73,13 @@ public class HealthGui : MonoBehaviour {
 		}
 	}
 	
-	float MathCeil(float Number, float Num){
-		float Loop = 0;
+	float MathCeil(float Number, float Step){
+		float Total = 0;
 		int Additions = 0;
-		while(Loop < Number){
-			Loop += Num;
+		while(Total < Number){
+			Total += Step;
 			Additions += 1;
 		}
-		return Num * Additions;
+		return Step * Additions;
 	}
 }
