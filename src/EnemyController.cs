@@ -45,11 +45,11 @@ public class EnemyController : MonoBehaviour {
 		Health -= Damage;
 		if(Health <= 0 ){
 			if(!Player.HasHomingMissiles && Random.Range(0,11) < 1 && Player.TakeDamageCountdown <= 0){
-				GameObject GO = Instantiate(TokenPrefab, Player.transform.position, Quaternion.identity) as GameObject;
+				Instantiate(TokenPrefab, Player.transform.position, Quaternion.identity);
 			}
 			WaveManager.KillEnemy();
 			ScoreManager.AddToScore(10);
-			Destroy(gameObject);;
+			Destroy(gameObject);
 		}
 	
 	}

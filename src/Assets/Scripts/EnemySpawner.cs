@@ -29,7 +29,7 @@ public class EnemySpawner : MonoBehaviour {
 			
 			float rotationamount = Random.Range(0,360);
 			
-			GameObject NewEnemy = Instantiate( EnemyPrefab,ActualPosition,Quaternion.AngleAxis(rotationamount,Vector3.forward)) as GameObject;
+			Instantiate( EnemyPrefab,ActualPosition,Quaternion.AngleAxis(rotationamount,Vector3.forward));
 			TimeSinceEnemy = 0;
 			WaveManager.EnemiesSpawned++;
 		}

@@ -186,11 +186,11 @@ public class PlayerController : MonoBehaviour {
 		AudioSource.PlayClipAtPoint(DeathSounds[Random.Range(0,DeathSounds.Count)], Camera.mainCamera.transform.position);
 		if (Lives >= 1) {
 			SetState (State.Respawning);
-			GameObject explosion = Instantiate (Explosion2Prefab, transform.position, Quaternion.identity) as GameObject;
+			Instantiate (Explosion2Prefab, transform.position, Quaternion.identity);
 		} else {
 		//Hide the ship
 			transform.localScale = new Vector3 (0f, 0f, 0f);
-			GameObject explosion = Instantiate(ExplosionPrefab,Camera.mainCamera.transform.position+new Vector3(0,0,5), Quaternion.identity) as GameObject;
+			Instantiate(ExplosionPrefab,Camera.mainCamera.transform.position+new Vector3(0,0,5), Quaternion.identity);
 		}
 	}
 	
@@ -236,7 +236,7 @@ public class PlayerController : MonoBehaviour {
 	
 	void RotateShip()
 	{
-		float randomMod = Random.Range (-0f, 1f);
+		float randomMod = Random.Range (0f, 1f);
 		transform.RotateAroundLocal (Vector3.forward, RotationAmount * randomMod);
 		transform.RotateAroundLocal (Vector3.up, RotationAmount * randomMod);
 	}
