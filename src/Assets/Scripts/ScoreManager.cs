@@ -8,14 +8,14 @@ public class ScoreManager : MonoBehaviour {
 	public static int EnemiesPerMultiplier = 5;
 	public GUIStyle guiSkin;
 	public bool GameIsOver;
-	private float TimeSinceMultiplerChange = -1f;
+	private float TimeSinceMultiplierChange = -1f;
 	private int PrevScoreMultiplier = 1;
 	public int ScoreUIWidth = 250;
 	private float MultiplierGuiScale = 1f;
 	private float Counter = 0;
 
 	private Vector2 MultiplierPos;
-	private Color MultiplerGuiColor;
+	private Color MultiplierGuiColor;
 	// Use this for initialization
 	void Start () {
 		GameIsOver = false;
@@ -23,30 +23,30 @@ public class ScoreManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (TimeSinceMultiplerChange > 0f) {
-			TimeSinceMultiplerChange -= Time.deltaTime;
+		if (TimeSinceMultiplierChange > 0f) {
+			TimeSinceMultiplierChange -= Time.deltaTime;
 			MultiplierGuiScale++;
 				}
 		else
 		{
 			MultiplierGuiScale = 1f;
 			MultiplierPos = new Vector2(Screen.width-80,20);
-			MultiplerGuiColor = Color.white;
+			MultiplierGuiColor = Color.white;
 		}
 		
 		if(PrevScoreMultiplier!=GetScoreMultiplier())
 		{
 			audio.Play();
 			PrevScoreMultiplier = GetScoreMultiplier();
-			TimeSinceMultiplerChange = 1f;
+			TimeSinceMultiplierChange = 1f;
 			MultiplierPos = new Vector2(Screen.width/2, Screen.height/2-100);
 			if(GetScoreMultiplier() == 1)
 			{
-				MultiplerGuiColor = Color.red;
+				MultiplierGuiColor = Color.red;
 			}
 			else
 			{
-				MultiplerGuiColor = Color.green;
+				MultiplierGuiColor = Color.green;
 			}
 				}
 
@@ -63,7 +63,7 @@ public class ScoreManager : MonoBehaviour {
 			GUI.Label (new Rect (Screen.width / 2 - ScoreUIWidth / 4, Screen.height / 2, ScoreUIWidth, 50), "Score: " + Score, guiSkin);
 		}
 
-		GUI.color = MultiplerGuiColor;
+		GUI.color = MultiplierGuiColor;
 		GUI.Label (new Rect (MultiplierPos.x, MultiplierPos.y, ScoreUIWidth * MultiplierGuiScale, 50 * MultiplierGuiScale), "x " + ScoreMultiplier, guiSkin);
 	}
 	
